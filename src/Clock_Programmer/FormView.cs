@@ -165,8 +165,8 @@ namespace Clock_Programmer
 					dgvr.Selected = false;
 				}
 			}
-			// Only entries holding exactly two strings are built into rows; any other entry stays
-			// null in the array.
+			// Only entries holding exactly two strings are built into rows; any other entry is
+			// skipped.
 			DataGridViewRow[] InitLines = new DataGridViewRow[rows.GetLength(0)];
 			for(int i = 0;i<rows.GetLength(0);i++)
 			{
@@ -178,14 +178,14 @@ namespace Clock_Programmer
 					InitLines[i].CreateCells(x_logGrid,row);
 				}
 			}
-			x_logGrid.Rows.InsertRange(FirstLine, InitLines);
+			x_logGrid.Rows.InsertRange(FirstLine, Array.FindAll(InitLines, line => line != null));
 		}
 		//action method of IActions Interface [do not Touch]
 		public virtual void actSetlabel1(string data)
 		{
-			// Only the part after the last backslash is shown; a string without a backslash is
+			// Only the part after the last backslash or slash is shown; a string without either is
 			// shown whole.
-			String[] name = data.Split('\\');
+			String[] name = data.Split('\\', '/');
 			data = name[name.Length-1]; //extracts filename only
 			if(data.Length > 34)
 			{
@@ -203,7 +203,7 @@ namespace Clock_Programmer
 		//action method of IActions Interface [do not Touch]
 		public virtual void actSetlabel4(string data)
 		{
-			x_label4.Text = "Chekcusm : " + data;
+			x_label4.Text = "Checksum : " + data;
 		}
 		//action method of IActions Interface [do not Touch]
 		public virtual void actSetlabel6(string data)

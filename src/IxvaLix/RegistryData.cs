@@ -90,7 +90,7 @@ namespace IxvaLix
         // terminator before the split.
         for (int i = 0; i < sizeGet - 1; i++)
         {
-            sbAll.Append((char)Marshal.ReadByte((IntPtr)(pReadData.ToInt32() + i)));
+            sbAll.Append((char)Marshal.ReadByte((IntPtr)(pReadData.ToInt64() + i)));
         }
         Marshal.FreeCoTaskMem(pReadData);
         string[] filedata = sbAll.ToString().Split(new char[1] { '\0' });
