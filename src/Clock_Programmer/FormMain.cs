@@ -134,6 +134,7 @@ namespace Clock_Programmer
  		            MessageBoxButtons.OK,
  		            MessageBoxIcon.Error);
                 Application.Exit();
+                return;
  		    }
  		    
  		    fStartedSuccessfully = true;

@@ -491,19 +491,24 @@ namespace Clock_Programmer
 			//paint fill color
 			SolidBrush solidBrush = new SolidBrush(c);
 			g.FillRectangle(solidBrush, 0, 0, r.Right, r.Bottom);
+			solidBrush.Dispose();
 			//apply text
 			SolidBrush solidBrushText = new SolidBrush(Color.Black);
 			StringFormat strFormat = new StringFormat();
 			strFormat.Alignment = StringAlignment.Center;
 			strFormat.LineAlignment = StringAlignment.Center;
 			g.DrawString(text, f, solidBrushText, r, strFormat);
+			solidBrushText.Dispose();
+			strFormat.Dispose();
 			//apply borders
 			Pen borderPen = new Pen(colorTL);
 			g.DrawLine(borderPen, 0, 0, r.Right, 0);
 			g.DrawLine(borderPen, 0, 0, 0, r.Bottom);
+			borderPen.Dispose();
 			borderPen = new Pen(colorRB);
 			g.DrawLine(borderPen, r.Right-1, r.Bottom-1, 0, r.Bottom-1);
 			g.DrawLine(borderPen, r.Right-1, r.Bottom-1, r.Right-1, 0);
+			borderPen.Dispose();
 		}
 		//paint() of connect art [do not Delete]
 		protected void tsConnected_Paint(Object sender, PaintEventArgs e)

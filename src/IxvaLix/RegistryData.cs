@@ -112,6 +112,7 @@ namespace IxvaLix
         // Zero covers both a missing file and a file without sections.
         if (sizeGet == 0)
         {
+            Marshal.FreeCoTaskMem(pReadData);
             sections = null;
             return false;
         }
@@ -255,6 +256,7 @@ namespace IxvaLix
         RegistryKey RegKey = Registry.CurrentUser.OpenSubKey(RegistryPath);
         if (RegKey.GetValue(ValueName) == null)
         {
+            RegKey.Close();
             return false;
         }
         else
@@ -342,6 +344,7 @@ namespace IxvaLix
         RegistryKey RegKey = Registry.LocalMachine.OpenSubKey(RegistryPath);
         if (RegKey.GetValue(ValueName) == null)
         {
+            RegKey.Close();
             return false;
         }
         else
@@ -352,11 +355,18 @@ namespace IxvaLix
     }
 
     /// <summary>
-    /// Reads "Path" from HKEY_LOCAL_MACHINE only. The INI file and HKCU are not consulted.
+    /// Reads "Path" from the INI file, where SetAppPath writes it, then from HKEY_LOCAL_MACHINE.
+    /// HKCU is not consulted.
     /// </summary>
     public static bool GetAppPath( out string Result )
     {
         Result = "";
+
+        if (CheckIniSection(strAppPath) && CheckIniKey(strAppPath, "Path"))
+        {
+            Result = ReadString(strAppPath, "Path", "");
+            return true;
+        }
 
         if( !CheckHKLM_RegistryKey( strAppPath ) )
             return false;
