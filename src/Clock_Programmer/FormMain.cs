@@ -103,7 +103,7 @@ namespace Clock_Programmer
         // test hook for COM programmer
         public IDocument GetDocument()
         {
-            return (IDocument)doc;
+            return doc;
         }
 
         public void SetStartedAsCOM( bool mode )

@@ -147,7 +147,7 @@ namespace Clock_Programmer
 			}
 			String[] row = {Actions, Results};
 			// Row 0 is the top, so the newest entry always appears first.
-			x_logGrid.Rows.Insert(0, (Object[])row);
+			x_logGrid.Rows.Insert(0, row);
 		}
 		//action method of IActions Interface [do not Touch]
 		public virtual void actSetLogRange(String[][] rows)
@@ -469,13 +469,11 @@ namespace Clock_Programmer
 			try
 			{
 				//toolstrip status label
-				int x = 0;
-				int y = 0;
 				int w = (sender as ToolStripStatusLabel).Size.Width;
 				int h = (sender as ToolStripStatusLabel).Size.Height;
 				// The rectangle sits at the label's own origin and takes its full size, so the
 				// whole indicator is repainted and not just the clipped part.
-				repaintRect = new Rectangle(x, y, w, h);
+				repaintRect = new Rectangle(0, 0, w, h);
 			}
 			catch
 			{
@@ -730,12 +728,11 @@ namespace Clock_Programmer
 		private String AddSpaces(long SpacesCount)
 		{
 			String Spaces = "";
-			String sp = " ";
 			
 			// A count of zero or less yields an empty string.
 			for(int counter = 1; counter <= SpacesCount; counter++)
 			{
-				Spaces += sp;
+				Spaces += " ";
 			}
 			return Spaces;
 		}

@@ -33,7 +33,7 @@ namespace IxvaLix
     static string GetIniFileName( )
     {
         string path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\ClockProgrammer";
-        string fileName = path + "\\cp_" + System.Environment.UserName.ToString() + ".ini";
+        string fileName = path + "\\cp_" + System.Environment.UserName + ".ini";
         if( !Directory.Exists(path) )
         {
             Directory.CreateDirectory(path);
@@ -93,9 +93,7 @@ namespace IxvaLix
             sbAll.Append((char)Marshal.ReadByte((IntPtr)(pReadData.ToInt64() + i)));
         }
         Marshal.FreeCoTaskMem(pReadData);
-        string[] filedata = sbAll.ToString().Split(new char[1] { '\0' });
-
-        section = filedata;
+        section = sbAll.ToString().Split(new char[1] { '\0' });
 
         return true;
     }
@@ -117,14 +115,13 @@ namespace IxvaLix
             return false;
         }
 
-        string strValue = Marshal.PtrToStringAnsi(pReadData, (int)sizeGet).ToString();
+        string strValue = Marshal.PtrToStringAnsi(pReadData, (int)sizeGet);
         // clean up pointer
         Marshal.FreeCoTaskMem(pReadData);
         // sizeGet returned as the trimed length, get rid of the last section
         // because it always return double '\0'
         strValue = strValue.Substring(0, strValue.Length - 1);
-        string[] filedata = strValue.Split(new char[1] { '\0' });
-        sections = filedata;
+        sections = strValue.Split(new char[1] { '\0' });
         return true;
     }
 
@@ -135,26 +132,22 @@ namespace IxvaLix
     /// </summary>
     static private bool KeyNames(string sectionNames, out string[] keys)
     {
-        string[] list = null;
-        bool result = false;
-
-        result = GetPrivateProfileSection(sectionNames, out list);
+        string[] list;
+        bool result = GetPrivateProfileSection(sectionNames, out list);
 
         if (result)
         {
             for (int i = 0; i < list.Length; i++)
             {
-                int strCount = list[i].Length;
-                string tempStr = list[i];
                 string keyName = null;
 
-                for (int j = 0; j < strCount; j++)
+                for (int j = 0; j < list[i].Length; j++)
                 {
-                    if (tempStr[j] == '=')
+                    if (list[i][j] == '=')
                     {
                         break;
                     }
-                    keyName += tempStr[j];
+                    keyName += list[i][j];
                 }
                 list[i] = keyName;
             }
