@@ -710,16 +710,16 @@ namespace Clock_Programmer
 		//get maximum possible length of text in a row
 		private long GetRowMaxLength()
 		{
-			long MaxLength = 0;
+			long RowLength = 0;
 			long RowMaxLength = 0;
 
 			// Measures the action column (cell 0) only, since only that column is padded.
 			for(int counter = 0; counter < x_logGrid.Rows.Count; counter++)
 			{
-				MaxLength = x_logGrid.Rows[counter].Cells[0].Value.ToString().Length;
-				if(RowMaxLength <= MaxLength)
+				RowLength = x_logGrid.Rows[counter].Cells[0].Value.ToString().Length;
+				if(RowMaxLength <= RowLength)
 				{
-					RowMaxLength = MaxLength;
+					RowMaxLength = RowLength;
 				}
 			}
 			return RowMaxLength;
@@ -737,7 +737,7 @@ namespace Clock_Programmer
 			return Spaces;
 		}
 		//format log for view
-		private String GetFormattedLog(bool Mode)
+		private String GetFormattedLog(bool SelectedOnly)
 		{
 			long MaxStringLength = GetRowMaxLength();
 			long StringLength = 0;
@@ -753,9 +753,9 @@ namespace Clock_Programmer
 				// tab, "| " and the result, ending in CRLF. With actions of 5 and 9 characters,
 				// the shorter gets 4 spaces so the bars line up.
 				RowToLog = x_logGrid.Rows[Count].Cells[0].Value.ToString() +this.AddSpaces(MaxStringLength - StringLength) + "\t| "+ x_logGrid.Rows[Count].Cells[1].Value.ToString() + "\r\n";
-				// When Mode is true only selected rows go into the text, as for the clipboard;
+				// When SelectedOnly is true only selected rows go into the text, as for the clipboard;
 				// otherwise every row is written, as for saving.
-				if(Mode)
+				if(SelectedOnly)
 				{
 					if(x_logGrid.Rows[Count].Selected)
 					{

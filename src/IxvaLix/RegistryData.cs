@@ -130,10 +130,10 @@ namespace IxvaLix
     /// Reduces each entry to the text before its first '='. An entry without '=' is kept whole. An
     /// empty entry becomes null, because nothing is appended.
     /// </summary>
-    static private bool KeyNames(string sectionNames, out string[] keys)
+    static private bool KeyNames(string sectionName, out string[] keys)
     {
         string[] list;
-        bool result = GetPrivateProfileSection(sectionNames, out list);
+        bool result = GetPrivateProfileSection(sectionName, out list);
 
         if (result)
         {
@@ -187,10 +187,10 @@ namespace IxvaLix
     /// <summary>
     /// The key name is compared case-sensitively, unlike section names.
     /// </summary>
-    static private bool CheckIniKey(string sectionNames, string key)
+    static private bool CheckIniKey(string sectionName, string key)
     {
         string[] list = null;
-        bool flag = KeyNames(sectionNames, out list);
+        bool flag = KeyNames(sectionName, out list);
 
         if (!flag)
         {
